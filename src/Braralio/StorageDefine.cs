@@ -1,0 +1,90 @@
+using UnityEngine;
+
+namespace Braralio
+{
+	public enum EventType
+	{
+		Walk,
+		Talk,
+	}
+
+	public enum BackButtonState
+	{
+		Push,
+		Pop,
+		None,
+	}
+
+	/// <summary>
+	/// Only NONE has an explicit value, so inserting a key shifts the number of every key after it;
+	/// add new keys at the end.
+	/// </summary>
+	public enum LocalePreserveKey
+	{
+		NONE = 0,
+
+		ERROR,
+
+		EMPTY_STRING,
+		DEFAULT_PLAYER,
+
+		HEAL_FORMAT,
+		GOLD_PK_FORMAT,
+		GEM_PK_FORMAT,
+		EXP_FORMAT,
+		COUNT_FORMAT,
+
+		
+
+		FOOD_SLOT_BUTTON,
+
+		FURNITURE_WALLPAPER,
+		FURNITURE_FLOORTILE,
+		FURNITURE_RUG,
+		FURNITURE_PICTURE,
+		FURNITURE_WINDOW,
+		FURNITURE_CATTOWER,
+		FURNITURE_TABLE,
+		FURNITURE_CHAIR,
+		FURNITURE_CATBED,
+		FURNITURE_FLOORDECO,
+		FURNITURE_CATTOILET,
+		FURNITURE_FEEDBOWL,
+
+		ITEM_ALL,
+		ITEM_CONSUMABLE,
+		ITEM_FOOD,
+		ITEM_MISCELLANEOUS,
+	
+
+		DISABLE_FOOD_WHY_SICK,
+		DISABLE_FOOD_WHY_OVEREAT,
+
+		DISABLE_TOY_WHY_HUNGRY,
+		DISABLE_TOY_WHY_SICK,
+
+		DISABLE_DRUG_WHY_NORMAL,
+
+		PURCHASE_SUCCESS,
+		PURCHASE_CANCEL,
+		PURCHASE_FAIL,
+
+		LEAVE_CAT_GOD,
+		LEAVE_PEDDLER,
+		LEAVE_GOLD_NEWSBOY,
+		LEAVE_GEM_NEWSBOY,
+		LEAVE_HEART_NEWSBOY,
+
+		ADS_REWARD_FAIL,
+		ADS_REWARD_SUCCESS,
+		ADS_NOT_READY,
+
+		LACK_CURRENCY,
+		LACK_MILEAGE,
+
+		CAT_SICK,
+		CAT_HUNGRY,
+
+		UPDATE_SHOP,
+	}
+}
