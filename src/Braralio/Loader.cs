@@ -1,6 +1,6 @@
 using UnityEngine;
 using UnityEngine.SceneManagement;
-using UnityEngine.MonoBehaviourInterface;
+using static UnityEngine.MonoBehaviourInterface;
 using System.Collections;
 using System.Collections.Generic;
 using Newtonsoft.Json;

@@ -939,7 +939,7 @@ namespace Braralio
         {
             var account = Global.account;
             var catInfo = account.house.braralio.First(catId);
-            if(account.IsEnableUseAtInven(itemId, catInfo) != UseState.Nothing) {
+            if(account.IsEnableUseAtInven(itemId, catInfo) != LocalePreserveKey.NONE) {
                 return;
             }
 

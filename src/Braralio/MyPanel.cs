@@ -10,7 +10,7 @@ namespace Braralio
 	public class RoomPanelBottomInven : PanelBase
 	{
 		[SerializeField, Widget("pnl_ItemInfo_forBag")
-		] public RoomPanelBottomInvenSelection selection;
+		] public RoomPanelBottomInvenSelection selection = new RoomPanelBottomInvenSelection();
 		
 		[SerializeField, Widget("pnl_main_inven/Scroll View/Viewport/menu_inventory")
 		] private RoomPanelBottomInvenSlot[] slotz;

@@ -13,6 +13,7 @@ namespace Braralio
 		Push,
 		Pop,
 		None,
+		Watting,
 	}
 
 	/// <summary>
