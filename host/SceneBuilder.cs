@@ -158,9 +158,26 @@ namespace Host
         void Fill(GameObject go, Type type)
         {
             if (type.IsSubclassOf(typeof(PanelBase)))
+            {
                 BuildPanel(go, type);
+                if (IsPopup(type))
+                    go.SetActive(false);
+            }
             else if (type.IsSubclassOf(typeof(Component)))
                 Add(go, type);
+        }
+
+        /// <summary>A popup, which the code only ever opens, starts hidden as the scene has it.</summary>
+        static bool IsPopup(Type type)
+        {
+            if (type == typeof(LobbyPanelNotice) || type == typeof(PanelQuit) || type == typeof(RoomConfirmPreview))
+                return true;
+            for (var t = type; t != null; t = t.BaseType)
+            {
+                if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(RoomConfirmBase<>))
+                    return true;
+            }
+            return false;
         }
 
         static void Add(GameObject go, Type type)

@@ -112,17 +112,20 @@ namespace Host
             Settle();
         }
 
-        /// <summary>Finds an object by its path from a root, shown or not.</summary>
+        /// <summary>Finds an object by its path from a root, shown or not. A segment "#N" is the Nth child, for
+        /// siblings that share a name (the copies a list makes).</summary>
         public GameObject Find(string path)
         {
-            var parts = path.Trim('/').Split(new[] { '/' }, 2);
+            var parts = path.Trim('/').Split('/');
             foreach (var root in Engine.Roots())
             {
                 if (root.name != parts[0])
                     continue;
-                var found = parts.Length == 1 ? root.transform : root.transform.Find(parts[1]);
-                if (found != null)
-                    return found.gameObject;
+                var current = root.transform;
+                for (var i = 1; i < parts.Length && current != null; i++)
+                    current = parts[i].StartsWith("#") ? current.GetChild(int.Parse(parts[i].Substring(1))) : current.Find(parts[i]);
+                if (current != null)
+                    return current.gameObject;
             }
             throw new ArgumentException("no object at " + path);
         }
@@ -239,7 +242,11 @@ namespace Host
             if (parts.Count > 0 || t.childCount == 0)
                 lines.Add(path + ": " + string.Join(" ", parts) + (go.activeInHierarchy ? "" : " [hidden]"));
             for (var i = 0; i < t.childCount; i++)
-                Describe(t.GetChild(i), path + "/" + t.GetChild(i).name, lines);
+            {
+                var child = t.GetChild(i);
+                var isShared = t.GetChildAll().Count(c => c.name == child.name) > 1;
+                Describe(child, path + "/" + (isShared ? "#" + i : child.name), lines);
+            }
         }
 
         /// <summary>Runs one command line and returns what it prints.</summary>
