@@ -28,6 +28,12 @@ namespace Braralio.Tests
         protected readonly StringWriter log = new StringWriter();
         protected Session game;
 
+        protected GameTest()
+        {
+            // The first start takes its language from the system's; the tests read English texts.
+            System.Globalization.CultureInfo.CurrentUICulture = System.Globalization.CultureInfo.GetCultureInfo("en-US");
+        }
+
         /// <summary>A new process on the save folder: the start scene, loading, then the lobby.</summary>
         protected Session Start(Action<Session> beforeStart = null)
         {
