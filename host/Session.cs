@@ -57,23 +57,23 @@ namespace Host
             Settle();
         }
 
-        /// <summary>A fresh process has every static field as its type initializer leaves it.</summary>
+        /// <summary>A fresh process has none of the game's static state: its caches (fields that hold the game's
+        /// own objects or delegates) are empty and its flags and numbers are zero.</summary>
         static void ResetStatics(Assembly assembly)
         {
             foreach (var type in assembly.GetTypes())
             {
                 if (type.ContainsGenericParameters)
                     continue;
-                var isReset = false;
                 foreach (var field in type.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 {
                     if (field.IsLiteral || field.IsInitOnly)
                         continue;
-                    field.SetValue(null, field.FieldType.IsValueType ? Activator.CreateInstance(field.FieldType) : null);
-                    isReset = true;
+                    if (field.FieldType.IsValueType)
+                        field.SetValue(null, Activator.CreateInstance(field.FieldType));
+                    else if (field.FieldType.Assembly == assembly || typeof(Delegate).IsAssignableFrom(field.FieldType))
+                        field.SetValue(null, null);
                 }
-                if (isReset && type.TypeInitializer != null && !type.Name.StartsWith("<"))
-                    type.TypeInitializer.Invoke(null, null);
             }
         }
 
