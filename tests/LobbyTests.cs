@@ -149,7 +149,7 @@ namespace Braralio.Tests
 
             var catGodLeft = Seconds(Text(CatGod + "/pnl_talk/txt_RemainTime"));
             var boyLeft = Seconds(Text(Panel(NpcType.GoldBoy) + "/pnl_talk/txt_RemainTime"));
-            Assert.InRange(catGodLeft, 178, 180);
+            Assert.InRange(catGodLeft, Global.data.commonTable.catGod.disappearMin * 60 - 2, Global.data.commonTable.catGod.disappearMin * 60);
             Elapse(30);
             Assert.InRange(catGodLeft - Seconds(Text(CatGod + "/pnl_talk/txt_RemainTime")), 30, 31);
             Assert.InRange(boyLeft - Seconds(Text(Panel(NpcType.GoldBoy) + "/pnl_talk/txt_RemainTime")), 30, 31);
@@ -233,7 +233,7 @@ namespace Braralio.Tests
             Elapse(101);
             Assert.True(Shown(Toggle(NpcType.CatGod)));
             Assert.InRange(Global.model.GetCurSec() - lobby.catGodLastSec, 0, 1);
-            Assert.InRange(lobby.catGodNextSec - lobby.catGodLastSec, 60, 120);
+            Assert.InRange(lobby.catGodNextSec - lobby.catGodLastSec, table.catGod.appearMin.min * 60, (table.catGod.appearMin.max - 1) * 60);
 
             DateTime before, after;
             do
