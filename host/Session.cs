@@ -163,11 +163,12 @@ namespace Host
             Settle();
         }
 
-        /// <summary>A drag by dx then its end, as one swipe.</summary>
+        /// <summary>A drag by dx, and its end a frame later, as one swipe.</summary>
         public void Drag(string path, float dx)
         {
             var trigger = Get<EventTrigger>(path);
             Fire(trigger, EventTriggerType.Drag, new PointerEventData { delta = new Vector2(dx, 0f) });
+            Frame();
             Fire(trigger, EventTriggerType.EndDrag, new PointerEventData());
             Settle();
         }
