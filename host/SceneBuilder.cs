@@ -264,6 +264,8 @@ namespace Host
             foreach (var field in typeof(CloudDataMgr).GetFields(BindingFlags.Instance | BindingFlags.Public))
             {
                 var child = Ui(field.Name, go);
+                // The saved notice is a popup: the code only ever shows it.
+                child.SetActive(field.Name != "saveCompletePnl");
                 if (field.FieldType == typeof(GameObject))
                     field.SetValue(manager, child);
                 else

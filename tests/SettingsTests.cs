@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using Braralio;
 using UnityEngine;
 using UnityEngine.UI;
@@ -221,15 +222,14 @@ namespace Braralio.Tests
             AssertSide("cloud", "", "", "", "", "");
             Assert.False(Shown(Cloud + "/loadRunBtn"));
 
-            // The saved panel starts hidden, as the scene has it (the host's blank object is shown).
-            game.SetShown(Cloud + "/saveCompletePnl", false);
+            Assert.False(Shown(Cloud + "/saveCompletePnl"));
             game.Send(Cloud, "SaveToCloud");
             Assert.True(Shown(Cloud + "/saveCompletePnl"));
             Assert.Equal(Environment.UserName, Text(Cloud + "/loginID"));
             AssertSide("cloud", "1610", "110", "Cheese", "1", "");
             var store = Newtonsoft.Json.JsonConvert.DeserializeObject<Dictionary<string, string>>(
                 File.ReadAllText(Path.Combine(saveDir, "CloudServices.json")));
-            Assert.Equal(2000, JsonUtility.FromJson<AccountInfo>(store["CatsMeowTown_userdata"]).money.gold);
+            Assert.Equal(2000, JsonUtility.FromJson<AccountInfo>(store.Values.Single()).money.gold);
             game.SetShown(Cloud, false);
 
             // The local account moves on: a second cat unlocked and a player name given.
