@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using Braralio;
 using Host;
 using UnityEngine;
@@ -51,6 +52,12 @@ namespace Braralio.Tests
         protected bool Shown(string path)
         {
             return game.Find(path).activeInHierarchy;
+        }
+
+        /// <summary>A time text ("02:30" or "00:02:30") in seconds.</summary>
+        protected static int Seconds(string time)
+        {
+            return time.Split(':').Select(int.Parse).Aggregate(0, (sum, part) => sum * 60 + part);
         }
 
         protected void Click(string path)

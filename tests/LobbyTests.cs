@@ -34,7 +34,6 @@ namespace Braralio.Tests
         static string Panel(NpcType t) =>
             Toggle(t) + "/pnl_" + new[] { "", "buttler", "catgod", "peddler", "newboy_gem", "newboy_gold", "newboy_heart" }[(int)t];
 
-        static int Seconds(string time) => int.Parse(time.Split(':')[0]) * 60 + int.Parse(time.Split(':')[1]);
 
         static string Money(int value) => value.ToString("#,0", CultureInfo.InvariantCulture);
 

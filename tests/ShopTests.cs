@@ -27,7 +27,6 @@ namespace Braralio.Tests
         static int Amount(string itemId) => Account.inven.itemz.First(itemId).amount;
         static AchieveInfo Achieve(int id) => Account.hall.achievez.First(id);
 
-        static int Seconds(string time) => time.Split(':').Select(int.Parse).Aggregate(0, (sum, part) => sum * 60 + part);
 
         static ProductInfo Product(string id)
         {
