@@ -14,8 +14,7 @@ namespace UnityEngine
 
 	public sealed class MultilineAttribute : PropertyAttribute
 	{
-		public readonly int lines;
-		public MultilineAttribute(int lines) { this.lines = lines; }
+		public MultilineAttribute(int lines) { }
 	}
 
 	[Serializable]
@@ -94,7 +93,8 @@ namespace UnityEngine
 	public static class Input
 	{
 		public static bool GetKeyUp(KeyCode key) { return Engine.keysUp.Contains(key); }
-		public static bool GetMouseButtonUp(int button) { return Engine.mouseUp.Contains(button); }
+		/// <summary>The host delivers no mouse buttons.</summary>
+		public static bool GetMouseButtonUp(int button) { return false; }
 	}
 
 	public enum RuntimePlatform { WindowsPlayer = 2, WindowsEditor = 7, Android = 11 }
@@ -124,7 +124,6 @@ namespace UnityEngine
 
 		public static void OpenURL(string url)
 		{
-			Engine.openedUrls.Add(url);
 			Debug.Log("OpenURL: " + url);
 		}
 

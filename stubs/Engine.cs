@@ -27,15 +27,12 @@ namespace UnityEngine.Hosting
 		static int s_pendingLoad = -1;
 
 		internal static readonly HashSet<KeyCode> keysUp = new HashSet<KeyCode>();
-		internal static readonly HashSet<int> mouseUp = new HashSet<int>();
 		static readonly HashSet<KeyCode> s_nextKeys = new HashSet<KeyCode>();
-		static readonly HashSet<int> s_nextMouse = new HashSet<int>();
 
 		public static TextWriter log = Console.Out;
 		public static string resourcesRoot;
-		public static int frameCount { get; private set; }
+		internal static int frameCount { get; private set; }
 		public static bool quitRequested { get; internal set; }
-		public static readonly List<string> openedUrls = new List<string>();
 
 		/// <summary>Clears every object, scene, builder and setting, as a new process would start.</summary>
 		public static void Reset(string persistentDataPath, string resources = null)
@@ -49,13 +46,10 @@ namespace UnityEngine.Hosting
 			s_suspend = 0;
 			s_pendingLoad = -1;
 			keysUp.Clear();
-			mouseUp.Clear();
 			s_nextKeys.Clear();
-			s_nextMouse.Clear();
 			frameCount = 0;
 			Time.time = 0f;
 			quitRequested = false;
-			openedUrls.Clear();
 			resourcesRoot = resources ?? Path.Combine(AppContext.BaseDirectory, "Resources");
 			Application.persistentDataPath = persistentDataPath;
 			Directory.CreateDirectory(persistentDataPath);
@@ -81,10 +75,8 @@ namespace UnityEngine.Hosting
 
 		public static bool isLoadPending { get { return s_pendingLoad >= 0; } }
 
-		/// <summary>Key and mouse-button releases seen during the next frame only.</summary>
+		/// <summary>A key release seen during the next frame only.</summary>
 		public static void PressKey(KeyCode key) { s_nextKeys.Add(key); }
-
-		public static void ReleaseMouse(int button) { s_nextMouse.Add(button); }
 
 		public static void Frame()
 		{
@@ -102,9 +94,6 @@ namespace UnityEngine.Hosting
 			keysUp.Clear();
 			keysUp.UnionWith(s_nextKeys);
 			s_nextKeys.Clear();
-			mouseUp.Clear();
-			mouseUp.UnionWith(s_nextMouse);
-			s_nextMouse.Clear();
 
 			var behaviours = s_behaviours.ToArray();
 			foreach (var b in behaviours)
@@ -128,7 +117,6 @@ namespace UnityEngine.Hosting
 					Step(routine);
 			}
 			keysUp.Clear();
-			mouseUp.Clear();
 		}
 
 		// ---- scenes and roots

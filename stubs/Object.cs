@@ -137,8 +137,6 @@ namespace UnityEngine
 				Engine.SyncActivation(m_gameObject);
 			}
 		}
-
-		public bool isActiveAndEnabled { get { return m_live; } }
 	}
 
 	public class MonoBehaviour : Behaviour
@@ -158,10 +156,6 @@ namespace UnityEngine
 		[NonSerialized] internal bool m_isAsset;
 
 		public string tag = "Untagged";
-
-		public GameObject() : this("New Game Object")
-		{
-		}
 
 		public GameObject(string name) : this(name, false)
 		{

@@ -68,16 +68,15 @@ namespace UnityEngine.Purchasing
 
 		public ConfigurationBuilder AddProduct(string id, ProductType type, IDs storeIDs)
 		{
-			products.Add(new Product(new ProductDefinition(id, type)));
+			products.Add(new Product(new ProductDefinition(id)));
 			return this;
 		}
 	}
 
 	public sealed class ProductDefinition
 	{
-		internal ProductDefinition(string id, ProductType type) { this.id = id; this.type = type; }
+		internal ProductDefinition(string id) { this.id = id; }
 		public string id { get; }
-		public ProductType type { get; }
 	}
 
 	public sealed class ProductMetadata

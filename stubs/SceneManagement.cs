@@ -22,8 +22,6 @@ namespace UnityEngine.SceneManagement
 
 		internal Scene(Data data) { this.data = data; }
 
-		public string name { get { return data.name; } }
-
 		public GameObject[] GetRootGameObjects()
 		{
 			return data.roots.ToArray();

@@ -97,7 +97,6 @@ namespace UnityEngine.Serialization
 	[System.AttributeUsage(System.AttributeTargets.Field)]
 	public sealed class FormerlySerializedAsAttribute : System.Attribute
 	{
-		public FormerlySerializedAsAttribute(string oldName) { this.oldName = oldName; }
-		public string oldName { get; }
+		public FormerlySerializedAsAttribute(string oldName) { }
 	}
 }
