@@ -16,6 +16,8 @@ namespace Braralio.Tests
             Start();
             Assert.Equal(1f, game.Get<Image>("LoadingCanvas/LoadingBar/LoadingBar_Gauge").fillAmount);
             Assert.False(Shown("LoadingCanvas"));
+            // Every step, the store version check included (offline here), ended without an error on screen.
+            Assert.False(Shown("DebugOverlay/Log"));
             Assert.True(Shown("LobbyOverlay"));
             Assert.True(game.Get<AudioSource>("App").isPlaying);
             Assert.Equal("1,610", Text("LobbyOverlay/Root/pnl_currency/pnl_gold/Text"));
