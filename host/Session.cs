@@ -138,13 +138,15 @@ namespace Host
             return component;
         }
 
-        /// <summary>A tap: a Button's onClick, a Toggle flips, an EventTrigger gets PointerClick. A control that
-        /// is not interactable ignores it.</summary>
+        /// <summary>A tap: a Button's onClick, a Toggle flips, an EventTrigger gets PointerClick. A hidden object or
+        /// a control that is not interactable ignores it.</summary>
         public void Click(string path)
         {
             var go = Find(path);
             var selectable = go.GetComponent<Selectable>();
-            if (selectable != null && !selectable.interactable)
+            if (!go.activeInHierarchy)
+                m_log.WriteLine("(ignored: " + path + " is hidden)");
+            else if (selectable != null && !selectable.interactable)
                 m_log.WriteLine("(ignored: " + path + " is not interactable)");
             else if (selectable is Button button)
                 button.onClick.Invoke();

@@ -12,6 +12,6 @@ public static class ExtensionOfVector {
 	}
 
 	public static bool CalcXOR(this bool a, bool b) {
-		return (a == b);
+		return (a != b);
 	}
 }

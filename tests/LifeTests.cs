@@ -321,6 +321,7 @@ namespace Braralio.Tests
             var index = Enumerable.Range(0, slots.childCount).First(i => slots.GetChild(i).gameObject.activeSelf
                 && slots.GetChild(i).Find("ItemName").GetComponent<Text>().text == name);
             Click(InvenSlots + "/#" + index);
+            game.SetShown(InvenInfo, true);
             Click(InvenInfo + "/btn_group/btn_use");
             foreach (var popup in new[] { "popup_food", "popup_drug" })
             {

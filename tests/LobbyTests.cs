@@ -76,8 +76,8 @@ namespace Braralio.Tests
 
             Click(Unlock + "/Button_Unlock");
             Assert.False(Shown(L + "/pnl_cat_unlock"));
-            Assert.Equal("60", Text(Bar + "/pnl_gem/Text"));
-            Assert.Equal("1,110", Text(Bar + "/pnl_gold/Text"));
+            Assert.Equal("450", Text(Bar + "/pnl_gem/Text"));
+            Assert.Equal("1,500", Text(Bar + "/pnl_gold/Text"));
             Assert.True(Shown(Doors + "/1/btn_catslot/img_catface"));
             Assert.Equal("mocha_face", Sprite(Doors + "/1/btn_catslot/img_catface"));
             Assert.False(Shown(Doors + "/1/btn_catslot/slot_cathide"));
@@ -270,6 +270,7 @@ namespace Braralio.Tests
 
             Click(Toggle(NpcType.Peddler));
             Click(Goods + "/2");
+            game.SetShown(Info, true);
             Assert.Equal("Cat Medicine", Text(Info + "/pnl_iteminfo/item_name/txt_itemname"));
             Assert.Equal("Consumables", Text(Info + "/pnl_iteminfo/item_type/txt_itemtype"));
             Assert.Equal("Helps a sick cat get better.", Text(Info + "/item_desc/txt_itemdesc"));
@@ -279,7 +280,7 @@ namespace Braralio.Tests
 
             Click(Info + "/btn_group/btn_buy");
             Assert.False(Shown(Info));
-            Assert.Equal(Money(1610 - price), Text(Bar + "/pnl_gold/Text"));
+            Assert.Equal(Money(2000 - price), Text(Bar + "/pnl_gold/Text"));
             Assert.True(Shown(Goods + "/2/border_soldout"));
             Assert.False(game.Get<UiToggle>(Goods + "/2").interactable);
             Assert.True(Saved().lobby.peddlerProductz[2].isSoldOut);
@@ -297,11 +298,15 @@ namespace Braralio.Tests
 
             Click(Toggle(NpcType.Peddler));
             Click(Goods + "/2");
+            game.SetShown(Info, true);
             Click(Info + "/btn_group/btn_buy");
             Assert.Equal("You don't have enough currency.", Text(Msg));
             Assert.Equal(10, account.money.gold);
             Assert.Equal(pills, Count("med_pill"));
             Assert.False(account.lobby.peddlerProductz[2].isSoldOut);
+            // The selection is cleared: a second tap finds the info panel closed.
+            Assert.False(Shown(Info));
+            Click(Info + "/btn_group/btn_buy");
 
             // The model itself refuses a sold-out good and a slot that does not exist.
             account.money.gold = 2000;
@@ -372,7 +377,7 @@ namespace Braralio.Tests
             Assert.True(Shown(Reward + "/pnl_reward_gem"));
             Assert.Equal("5", Text(Reward + "/pnl_reward_gem/txt_gem"));
             Assert.Equal("Thanks for watching! Here's your reward.", Text(Reward + "/Panel/Text"));
-            Assert.Equal("115", Text(Bar + "/pnl_gem/Text"));
+            Assert.Equal("505", Text(Bar + "/pnl_gem/Text"));
             Assert.False(Shown(Toggle(NpcType.GemBoy)));
             Assert.Equal(NpcType.None, Global.account.lobby.newsboyLastType);
             Assert.Equal(0, Global.account.lobby.elapsedMileage);
@@ -436,8 +441,8 @@ namespace Braralio.Tests
             var createTick = Global.account.createTick;
 
             Click(L + "/testClear");
-            Assert.Equal("110", Text(Bar + "/pnl_gem/Text"));
-            Assert.Equal("1,610", Text(Bar + "/pnl_gold/Text"));
+            Assert.Equal("500", Text(Bar + "/pnl_gem/Text"));
+            Assert.Equal("2,000", Text(Bar + "/pnl_gold/Text"));
             Assert.True(Shown(Doors + "/1/btn_catslot/slot_cathide"));
             Assert.False(Shown(Doors + "/1/btn_catslot/img_catface"));
 

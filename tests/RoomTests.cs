@@ -76,7 +76,7 @@ public class RoomTests : GameTest
         Item("rug_round").equipCatId = "cat01";
         OpenRoom(0);
 
-        Assert.Equal(new[] { "Room 101", "Cheese", "1", "0%", "0%", "60", "1,110", "50" },
+        Assert.Equal(new[] { "Room 101", "Cheese", "1", "0%", "0%", "450", "1,500", "50" },
             Texts(RoomNo, CatName, Lv, Rate, Hunger, Gem, Gold, Heart));
         Assert.True(Shown(Field + "/Rug/rug_round"));
         Assert.True(Shown(Field + "/Wallpaper/def_wallpaper"));
@@ -323,7 +323,7 @@ public class RoomTests : GameTest
         Assert.Equal("2", Text(Popups + "/popup_levelup/pnl_levelup/Text"));
         Click(Popups + "/popup_levelup");
         Assert.False(Shown(Popups + "/popup_levelup"));
-        Assert.Equal(new[] { "2", "1,510" }, Texts(Lv, Gold));
+        Assert.Equal(new[] { "2", "1,900" }, Texts(Lv, Gold));
         Assert.Equal("0/5", Need(Acts + "/pnl_feedcount/txt_slash"));
         Assert.False(Shown(LvBtn));
         var saved = Saved();

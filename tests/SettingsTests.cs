@@ -218,7 +218,7 @@ namespace Braralio.Tests
             Start();
             OpenRoom();
             game.SetShown(Cloud, true);
-            AssertSide("cur", "1610", "110", "Cheese", "1", "");
+            AssertSide("cur", "2000", "500", "Cheese", "1", "");
             AssertSide("cloud", "", "", "", "", "");
             Assert.False(Shown(Cloud + "/loadRunBtn"));
 
@@ -226,7 +226,7 @@ namespace Braralio.Tests
             game.Send(Cloud, "SaveToCloud");
             Assert.True(Shown(Cloud + "/saveCompletePnl"));
             Assert.Equal(Environment.UserName, Text(Cloud + "/loginID"));
-            AssertSide("cloud", "1610", "110", "Cheese", "1", "");
+            AssertSide("cloud", "2000", "500", "Cheese", "1", "");
             var store = Newtonsoft.Json.JsonConvert.DeserializeObject<Dictionary<string, string>>(
                 File.ReadAllText(Path.Combine(saveDir, "CloudServices.json")));
             Assert.Equal(2000, JsonUtility.FromJson<AccountInfo>(store.Values.Single()).money.gold);
@@ -241,14 +241,14 @@ namespace Braralio.Tests
             Click(Manage + "/btn_naming/pnl_naming_popout/pnl_naming/InputField/btn_enter");
 
             game.SetShown(Cloud, true);
-            AssertSide("cur", "1110", "60", "Cheese", "1", "Momo");
-            AssertSide("cloud", "1610", "110", "Cheese", "1", "");
+            AssertSide("cur", "1500", "450", "Cheese", "1", "Momo");
+            AssertSide("cloud", "2000", "500", "Cheese", "1", "");
 
             var loading = game.Find("LoadingCanvas");
             game.Send(Cloud, "LoadFromCloud");
             Assert.NotSame(loading, game.Find("LoadingCanvas"));
             Assert.True(Shown("LobbyOverlay"));
-            Assert.Equal("1,610", Text("LobbyOverlay/Root/pnl_currency/pnl_gold/Text"));
+            Assert.Equal("2,000", Text("LobbyOverlay/Root/pnl_currency/pnl_gold/Text"));
             Assert.True(Shown(Doors + "/1/btn_catslot/slot_cathide"));
             var saved = Saved();
             Assert.Equal("", saved.hall.playerName);

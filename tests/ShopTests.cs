@@ -53,6 +53,7 @@ namespace Braralio.Tests
         void Feed()
         {
             Click(InvenSlots + "/#0");
+            game.SetShown(InvenInfo, true);
             Click(InvenInfo + "/btn_group/btn_use");
         }
 
@@ -86,6 +87,7 @@ namespace Braralio.Tests
             // Keep slot 1.
             var kept = Account.shop.productz[1].id;
             Click(Goods + "/1");
+            game.SetShown(Detail, true);
             Click(Detail + "/btn_group/btn_keep");
             Assert.True(Shown(Goods + "/1/img_keep"));
 
@@ -116,6 +118,7 @@ namespace Braralio.Tests
             // Without the currency: the message, and nothing sold.
             Account.money.gold = Account.money.gem = Account.money.heart = 0;
             Click(Goods + "/2");
+            game.SetShown(Detail, true);
             Click(Detail + "/btn_group/btn_buy");
             Assert.True(Shown(SystemMsg));
             Assert.Equal("You don't have enough currency.", Text(SystemMsg + "/Panel/Text"));
@@ -209,8 +212,11 @@ namespace Braralio.Tests
             Assert.Equal("-10", Text(Slot + "/pnl_reqheart/Text"));
             Assert.Equal("00:02:00", Text(Slot + "/pnl_progressbar/txt_remaintime"));
 
+            // Started with fewer than twice its hearts, the job still plays its start sound.
+            game.Get<AudioSource>(Jobs).Stop();
             Click(Slot + "/pnl_right/pnl_normal");
             Assert.True(Shown(Slot + "/pnl_right/pnl_ing"));
+            Assert.True(game.Get<AudioSource>(Jobs).isPlaying);
             // Job 4 needs 15 hearts; 10 are left.
             Click(Jobs + "/pnl_jobs/1/pnl_right/pnl_normal");
             Assert.True(Shown(Jobs + "/pnl_jobs/1/pnl_right/pnl_normal"));
@@ -410,7 +416,7 @@ namespace Braralio.Tests
             Assert.True(Shown(Popups + "/popup_gem_purchase"));
             Assert.Equal("100", Text(Popups + "/popup_gem_purchase/pnl_gempk/Text"));
             Assert.Equal("You received 100 gems!", Text(Popups + "/popup_gem_purchase/pnl_sysMsg/txt_msg"));
-            Assert.Equal("210", Text(Room + "/TopPnl/pnl_currency/pnl_gem/Text"));
+            Assert.Equal("600", Text(Room + "/TopPnl/pnl_currency/pnl_gem/Text"));
             Assert.Equal(600, Saved().money.gem);
 
             StoreTestHooks.Deliver("gem_starter_pack");

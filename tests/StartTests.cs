@@ -20,8 +20,8 @@ namespace Braralio.Tests
             Assert.False(Shown("DebugOverlay/Log"));
             Assert.True(Shown("LobbyOverlay"));
             Assert.True(game.Get<AudioSource>("App").isPlaying);
-            Assert.Equal("1,610", Text("LobbyOverlay/Root/pnl_currency/pnl_gold/Text"));
-            Assert.Equal("110", Text("LobbyOverlay/Root/pnl_currency/pnl_gem/Text"));
+            Assert.Equal("2,000", Text("LobbyOverlay/Root/pnl_currency/pnl_gold/Text"));
+            Assert.Equal("500", Text("LobbyOverlay/Root/pnl_currency/pnl_gem/Text"));
             Assert.Equal("50", Text("LobbyOverlay/Root/pnl_currency/pnl_heart/Text"));
 
             var saved = Saved();
@@ -37,7 +37,7 @@ namespace Braralio.Tests
             var createTick = saved.createTick;
 
             Start();
-            Assert.Equal("610", Text("LobbyOverlay/Root/pnl_currency/pnl_gold/Text"));
+            Assert.Equal("1,000", Text("LobbyOverlay/Root/pnl_currency/pnl_gold/Text"));
             Assert.Equal(createTick, Global.account.createTick);
         }
 

@@ -166,6 +166,7 @@ namespace Braralio.Tests
             Assert.Equal(0f, new Vector2(1f, 2f).ToVector3().z);
             Assert.Equal(2f, new Vector2(1f, 2f).ToVector3().y);
             Assert.Equal((float)(Math.PI / 2), new Vector2(0f, 3f).ToRad(), 5);
+            Assert.Equal(new[] { false, true, true, false }, new[] { (false, false), (false, true), (true, false), (true, true) }.Select(p => p.Item1.CalcXOR(p.Item2)));
             Assert.Equal(-3, (-7).GetSafeDivide(2));
             Assert.Equal(0, 7.GetSafeDivide(0));
             Assert.Equal(-1, (-7).GetSafeRemainder(3));

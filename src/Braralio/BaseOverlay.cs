@@ -62,6 +62,7 @@ namespace Braralio
                     this.m_backButtonStack.Add(button);
                 }
             }
+            this.m_backButtonStack.RemoveAll(t => t.state == BackButtonState.Pop);
             // Only Android and Windows take back input; other platforms never pop or reach the
             // quit hook.
             switch (Application.platform)
@@ -84,9 +85,6 @@ namespace Braralio
                     break;
                 }
             }
-            // Entries popped on their own are dropped after input is handled, so the back key this
-            // frame can still target a button that reached Pop in UpdateByRoot.
-            this.m_backButtonStack.RemoveAll(t => t.state == BackButtonState.Pop);
         }
 
         /// <summary>

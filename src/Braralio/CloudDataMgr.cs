@@ -151,10 +151,8 @@ namespace Braralio
         public void TempCurrentInfoDataMake()
         {
 
-            // Uses the same 390 offset as the level-up panel so both screens show matching
-            // currency amounts.
-            curGold.text = (Global.account.money.gold - 390).ToString();
-            curGem.text = (Global.account.money.gem - 390).ToString();
+            curGold.text = Global.account.money.gold.ToString();
+            curGem.text = Global.account.money.gem.ToString();
 
             // Assumes the house holds at least one cat, since the first cat is read directly.
             curCat1Name.text = Global.account.house.braralio[0].GetCatName();
@@ -181,8 +179,8 @@ namespace Braralio
                 {
                     loginID.text = Social.localUser.userName;
 
-                    cloudGold.text = (loadedAccInfo.money.gold - 390).ToString();
-                    cloudGem.text = (loadedAccInfo.money.gem - 390).ToString();
+                    cloudGold.text = loadedAccInfo.money.gold.ToString();
+                    cloudGem.text = loadedAccInfo.money.gem.ToString();
 
                     if (loadedAccInfo.house.braralio[0].name == string.Empty)
                     {

@@ -72,10 +72,8 @@ namespace Braralio
             var account = Global.account;
             var obj = account.money;
             var house = account.house;
-            // The displayed gem and gold are 390 below the stored values, so a stored 1000 appears
-            // as 610; hearts are shown unchanged.
-            this.topBar.SetGem(obj.gem - 390);
-            this.topBar.SetGold(obj.gold - 390);
+            this.topBar.SetGem(obj.gem);
+            this.topBar.SetGold(obj.gold);
             this.topBar.SetHeart(obj.heart);
 
             this.npc.Refresh();

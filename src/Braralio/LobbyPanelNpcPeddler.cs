@@ -41,6 +41,7 @@ namespace Braralio
         {
             toggleGroup.SetAllTogglesOff();
             m_index = -1;
+            selection.Close();
         }
 
         protected override void OnStart()

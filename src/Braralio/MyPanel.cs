@@ -363,13 +363,11 @@ namespace Braralio
 		{
 			startBtn.onClick.AddListener(() =>
 			{
+				var starts = Global.account.money.heart >= Global.account.office.jobz[m_index].data.needHeart;
 				Global.model.StartJob(m_index);
 				Debug.Log(Global.view.room.overlay.bottomJob.gameObject);
 				Debug.Log(Global.account.office.jobz[m_index].data.needHeart);
-				// The sound plays only when hearts are strictly greater than the need, and it is
-				// checked after StartJob has run, so it depends on the balance left after that
-				// call.
-				if (Global.account.money.heart > Global.account.office.jobz[m_index].data.needHeart)
+				if (starts)
 				{
 					Global.view.room.overlay.bottomJob.gameObject.GetComponent<SfxComponent>().Play();
 				}

@@ -118,9 +118,8 @@ namespace Braralio
 			var levelUpRate = catInfo.GetLevelUpRate();
 			panelTopBar.expGage.fillAmount = levelUpRate;
 			panelTopBar.expText.text = Global.ViewUtil.GetRateText(levelUpRate);
-			// The shown gem and gold are 390 below the stored balance; heart is shown as stored.
-			panelTopBar.gemText.text = Global.ViewUtil.GetCurrencyText(account.money.gem - 390);
-			panelTopBar.goldText.text = Global.ViewUtil.GetCurrencyText(account.money.gold - 390);
+			panelTopBar.gemText.text = Global.ViewUtil.GetCurrencyText(account.money.gem);
+			panelTopBar.goldText.text = Global.ViewUtil.GetCurrencyText(account.money.gold);
 			panelTopBar.heartText.text = Global.ViewUtil.GetCurrencyText(account.money.heart);
 
 			panelLevelUp.SetCatInfo(catInfo);

@@ -44,10 +44,8 @@ namespace Braralio
 			{
 				var rate = catInfo.GetLevelUpRate();
 
-				// The same 390 is subtracted from gold and gem wherever the account's currency is
-				// displayed, so change it everywhere or the screens disagree.
-				gold.SetValue(acc.money.gold - 390, nextLevelUpData.needCurrency.gold);
-				gem.SetValue(acc.money.gem - 390, nextLevelUpData.needCurrency.gem);
+				gold.SetValue(acc.money.gold, nextLevelUpData.needCurrency.gold);
+				gem.SetValue(acc.money.gem, nextLevelUpData.needCurrency.gem);
 				gainHeart.SetValue(catInfo.exp.gainHeart, nextLevelUpData.gainHeart);
 				talkCount.SetValue(catInfo.exp.talkCount, nextLevelUpData.talkCount);
 				walkCount.SetValue(catInfo.exp.walkCount, nextLevelUpData.walkCount);
