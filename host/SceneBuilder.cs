@@ -12,18 +12,13 @@ namespace Host
     /// Stand-in for the game's scenes (the start scene, Lobby and Room), which are engine assets not in the source.
     /// It builds the least the code needs: for Lobby and Room, the objects that the panels' [Widget] paths name,
     /// found by reflection over the same attributes PanelBase.Util binds, each with its field's component type and
-    /// the components a line of code gets from it; then each root's Reset(), the editor's binding step.
+    /// the components a line of code gets from it, and the scene components no code names: a BackButton on each
+    /// popup, the lobby's tutorial button, the room's locale label and logo; then each root's Reset(), the editor's
+    /// binding step.
     /// </summary>
     public class SceneBuilder
     {
         const BindingFlags Fields = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
-
-        readonly Action<string> m_built;
-
-        public SceneBuilder(Action<string> built)
-        {
-            m_built = built;
-        }
 
         public void BuildStart()
         {
@@ -50,17 +45,18 @@ namespace Host
             var overlay = overlayObj.AddComponent<DebugOverlay>();
             Assign(overlay, "m_logObj", logObj);
             Assign(overlay, "m_logText", logText);
-            m_built("Loading");
         }
 
         public void BuildLobby()
         {
             var root = Root<LobbyOverlay>("LobbyOverlay");
             BuildPanel(root.gameObject, typeof(LobbyOverlayRoot));
+            var tutorial = Ui("Root/btn_tutorial_lobby", root.gameObject);
+            tutorial.AddComponent<Button>();
+            tutorial.AddComponent<TutorialButton>().tutorial = "lobby";
             Finish(root.gameObject);
             root.Reset();
             BlankReferences(root.root);
-            m_built("Lobby");
         }
 
         public void BuildRoom()
@@ -68,6 +64,12 @@ namespace Host
             var overlay = Root<RoomOverlay>("RoomOverlay");
             BuildPanel(overlay.gameObject, typeof(RoomOverlayRoot));
             BuildCloudPanel(overlay.gameObject.FindObject("Root"));
+            var label = Ui("Root/txt_tutorial_label", overlay.gameObject);
+            label.AddComponent<Text>();
+            label.AddComponent<LocaleText>().key = "TUTORIAL/lobby";
+            var logo = Ui("Root/img_logo", overlay.gameObject);
+            logo.AddComponent<Image>();
+            logo.AddComponent<LocaleImage>().key = "IMAGE/logo";
             Finish(overlay.gameObject);
 
             var field = Root<RoomField>("RoomField");
@@ -78,7 +80,6 @@ namespace Host
             field.Reset();
             BlankReferences(overlay.root);
             BlankReferences(field.root);
-            m_built("Room");
         }
 
         static T Root<T>(string name) where T : Component
@@ -161,16 +162,20 @@ namespace Host
             {
                 BuildPanel(go, type);
                 if (IsPopup(type))
+                {
                     go.SetActive(false);
+                    go.AddComponent<BackButton>();
+                }
             }
             else if (type.IsSubclassOf(typeof(Component)))
                 Add(go, type);
         }
 
-        /// <summary>A popup, which the code only ever opens, starts hidden as the scene has it.</summary>
+        /// <summary>A popup, which the code only ever opens, starts hidden as the scene has it, and the back key
+        /// closes it.</summary>
         static bool IsPopup(Type type)
         {
-            if (type == typeof(LobbyPanelNotice) || type == typeof(PanelQuit) || type == typeof(RoomConfirmPreview))
+            if (type == typeof(LobbyPanelNotice) || type == typeof(LobbyPanelUnlockCat) || type == typeof(PanelQuit) || type == typeof(RoomConfirmPreview))
                 return true;
             for (var t = type; t != null; t = t.BaseType)
             {
@@ -264,8 +269,10 @@ namespace Host
             foreach (var field in typeof(CloudDataMgr).GetFields(BindingFlags.Instance | BindingFlags.Public))
             {
                 var child = Ui(field.Name, go);
-                // The saved notice is a popup: the code only ever shows it.
+                // The saved notice is a popup: the code only ever shows it, and the back key closes it.
                 child.SetActive(field.Name != "saveCompletePnl");
+                if (field.Name == "saveCompletePnl")
+                    child.AddComponent<BackButton>();
                 if (field.FieldType == typeof(GameObject))
                     field.SetValue(manager, child);
                 else

@@ -26,10 +26,6 @@ namespace Host
         readonly TextWriter m_log;
         readonly string m_resourcesRoot;
 
-        /// <summary>Raised when a scene's objects exist and are bound, before any of them wakes; the argument is
-        /// the scene's name. A test places components here as a scene would.</summary>
-        public event Action<string> SceneBuilt;
-
         /// <summary>When true, wait lets real time pass with game time, so the game's clock moves too.</summary>
         public bool realTime;
 
@@ -49,7 +45,7 @@ namespace Host
             ResetStatics(typeof(Loader).Assembly);
             Engine.Reset(m_saveDir, m_resourcesRoot);
             Engine.log = m_log;
-            var builder = new SceneBuilder(name => SceneBuilt?.Invoke(name));
+            var builder = new SceneBuilder();
             Engine.RegisterScene("Loading", builder.BuildStart);
             Engine.RegisterScene("Lobby", builder.BuildLobby);
             Engine.RegisterScene("Room", builder.BuildRoom);

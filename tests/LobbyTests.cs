@@ -176,6 +176,7 @@ namespace Braralio.Tests
         {
             Start();
             Elapse(600);
+            Present(NpcType.None);
             var account = Global.account;
             var cat = account.house.braralio[0];
             cat.state.type = CatStateType.Idle;

@@ -171,7 +171,9 @@ public class RoomTests : GameTest
         Assert.True(Shown(Popups + "/popup_food"));
         Assert.Equal(new[] { "Tuna! My favorite!", "4.5", "40%", "60" },
             Texts(FoodLine, Popups + "/popup_food/pnl_food/main_food/gage/txt_score", Hunger, Heart));
-        Click(Popups + "/popup_food");
+        // The back key closes a room popup through its own button.
+        game.Key("escape");
+        Assert.False(Shown(Popups + "/popup_food"));
         Use("food_chicken");
         Use("food_tuna");
         var cat = Saved().house.braralio[0];
@@ -301,11 +303,12 @@ public class RoomTests : GameTest
         Start();
         // Talks and walks come from the cat's events (job 16); they are set here.
         Cat().exp = new CatExpInfo { gainHeart = 10, talkCount = 1, walkCount = 1, feedCount = 1 };
+        Global.account.money.gold = 60;
         OpenRoom(0);
         game.SetShown(LevelUp, true);
 
         Assert.Equal(new[] { "87%", "Bond 87%" }, Texts(Rate, LevelUp + "/pnl_lvinfo_title/txt_catexp_tltle"));
-        Assert.Equal(new[] { "100/100", "-/-" }, new[] { "gold", "gem" }.Select(p => Need(LevelUp + "/pnl_needcurrency/pnl_need" + p)));
+        Assert.Equal(new[] { "60/100", "-/-" }, new[] { "gold", "gem" }.Select(p => Need(LevelUp + "/pnl_needcurrency/pnl_need" + p)));
         Assert.Equal(new[] { "10/10", "1/1", "1/1", "1/2" },
             new[] { "gainheart", "talkcount", "walkcount", "feedcount" }.Select(p => Need(Acts + "/pnl_" + p + "/txt_slash")));
         Assert.Equal("1/1", Need(LevelUp + "/pnl_needitem/pnl_list/0/txt_slash"));
@@ -314,6 +317,7 @@ public class RoomTests : GameTest
         Assert.False(Shown(LvBtn));
 
         OpenInventory();
+        Global.account.money.gold = 2000;
         Use("food_tuna");
         Assert.Equal("2/2", Need(Acts + "/pnl_feedcount/txt_slash"));
         Assert.True(Shown(LevelUp + "/pnl_needaction/pnl_title_finish"));

@@ -24,42 +24,6 @@ namespace Braralio.Tests
         const string Notice = "LobbyOverlay/Root/pnl_close_err";
         const string Quit = "LobbyOverlay/Root/pnl_quit_popout";
 
-        /// <summary>The scene components the scenes would carry: a locale label and logo in the room, a tutorial
-        /// button in the lobby, back buttons on the lobby's unlock popup and notice.</summary>
-        void PlaceSceneComponents(string scene)
-        {
-            if (scene == "Room")
-            {
-                var label = NewChild(game.Find(Room), "txt_tutorial_label");
-                label.AddComponent<Text>();
-                label.AddComponent<LocaleText>().key = "TUTORIAL/lobby";
-                var logo = NewChild(game.Find(Room), "img_logo");
-                logo.AddComponent<Image>();
-                logo.AddComponent<LocaleImage>().key = "IMAGE/logo";
-            }
-            else if (scene == "Lobby")
-            {
-                var tutorial = NewChild(game.Find("LobbyOverlay/Root"), "btn_tutorial_lobby");
-                tutorial.AddComponent<Button>();
-                tutorial.AddComponent<TutorialButton>().tutorial = "lobby";
-                game.Find(Unlock).AddComponent<BackButton>();
-                game.Find(Notice).AddComponent<BackButton>();
-            }
-        }
-
-        static GameObject NewChild(GameObject parent, string name)
-        {
-            var go = new GameObject(name);
-            go.AddComponent<RectTransform>();
-            go.transform.SetParent(parent.transform, false);
-            return go;
-        }
-
-        void StartWithComponents()
-        {
-            Start(s => s.SceneBuilt += PlaceSceneComponents);
-        }
-
         ConfigInfo SavedConfig()
         {
             var prefs = Newtonsoft.Json.JsonConvert.DeserializeObject<Dictionary<string, string>>(
@@ -76,7 +40,7 @@ namespace Braralio.Tests
                 ("Button (2)", "Japanese", "チュートリアル", "101号室", "logo_ja", "title_ja"),
                 ("Button (1)", "English", "Tutorial", "Room 101", "logo_en", "title_en"),
             };
-            StartWithComponents();
+            Start();
             foreach (var (button, font, label, roomNumber, logo, title) in languages)
             {
                 OpenRoom();
@@ -88,7 +52,7 @@ namespace Braralio.Tests
                 Assert.Equal(font, game.Get<Text>(Room + "/TopPnl/tpnl_roominfo/pnl_room_number/txt_roomnumber").font.name);
 
                 // The choice survives a restart, whose loading title follows it.
-                StartWithComponents();
+                Start();
                 Assert.Equal(title, game.Get<Image>("LoadingCanvas/Title").sprite.name);
                 Assert.Equal(font, SavedConfig().localeType.ToString());
                 OpenRoom();
@@ -142,7 +106,7 @@ namespace Braralio.Tests
         [Fact]
         public void TutorialResetClearsFinishedTutorialsAndRestartsFromTheStartScene()
         {
-            StartWithComponents();
+            Start();
             Assert.True(Shown(Tutorial));
             Click(Tutorial);
             Assert.False(Shown(Tutorial));
@@ -164,14 +128,14 @@ namespace Braralio.Tests
             // Skipped tutorials hide every tutorial button.
             Global.config.skipTutorial = true;
             Global.config.Save();
-            StartWithComponents();
+            Start();
             Assert.False(Shown(Tutorial));
         }
 
         [Fact]
         public void BackKeyClosesTheNewestWaitingPopupThenAsksToQuit()
         {
-            StartWithComponents();
+            Start();
             Click(Doors + "/1/btn_catslot");
             Click(Doors + "/2/btn_catslot");
             Assert.True(Shown(Unlock));
@@ -188,6 +152,10 @@ namespace Braralio.Tests
 
             game.Key("escape");
             Assert.True(Shown(Quit));
+            // The quit prompt is a popup too.
+            game.Key("escape");
+            Assert.False(Shown(Quit));
+            game.Key("escape");
             Assert.False(game.hasQuit);
             Click(Quit + "/confirm_quit");
             Assert.True(game.hasQuit);
@@ -196,11 +164,11 @@ namespace Braralio.Tests
         [Fact]
         public void APopupClosedOtherwiseLeavesTheBackKeyToTheOneBelow()
         {
-            StartWithComponents();
+            Start();
             Click(Doors + "/1/btn_catslot");
             Click(Doors + "/2/btn_catslot");
-            game.SetShown(Notice, false);
-
+            // Hidden in the frame of the back key.
+            game.Find(Notice).SetActive(false);
             game.Key("escape");
             Assert.False(Shown(Unlock));
             Assert.False(Shown(Quit));
