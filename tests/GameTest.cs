@@ -36,10 +36,9 @@ namespace Braralio.Tests
         }
 
         /// <summary>A new process on the save folder: the start scene, loading, then the lobby.</summary>
-        protected Session Start(Action<Session> beforeStart = null)
+        protected Session Start()
         {
             game = new Session(saveDir, log);
-            beforeStart?.Invoke(game);
             game.Start();
             return game;
         }
