@@ -90,7 +90,7 @@ public abstract class PanelBase {
 		private static FieldInfo[] GetFields(Type curType) {
 			List<FieldInfo> temp = new List<FieldInfo>();
 			while (curType != null) {
-				FieldInfo[] infoz = curType.GetFields(FLAGS);
+				FieldInfo[] infoz = curType.GetFields(FLAGS | BindingFlags.DeclaredOnly);
 				temp.AddRange(infoz);
 				curType = curType.BaseType;
 			}

@@ -11,7 +11,7 @@ public static class UIXmlLoadUtility
     {
         //------------------------------------------
         //获取类型
-        XmlNode root = doc.FirstChild;
+        XmlNode root = doc.DocumentElement;
         // Without the root's val type name, or with an unknown one, nothing is loaded.
         XmlNode valType = root.Attributes.GetNamedItem( "val" );
         if (valType == null)
@@ -96,7 +96,7 @@ public static class UIXmlLoadUtility
             }
             else if (type == typeof( float ))
             {
-                curVal = float.Parse( GetAttrFromNode( node ) );
+                curVal = float.Parse( GetAttrFromNode( node ), System.Globalization.CultureInfo.InvariantCulture );
             }
             else if (type == typeof( bool ))
             {

@@ -43,6 +43,28 @@ namespace Braralio.Tests
     {
     }
 
+    /// <summary>A panel whose child panel field is inherited, as a game panel might declare one.</summary>
+    public class StartCountPanel : PanelBase
+    {
+        public int starts;
+
+        protected override void OnStart()
+        {
+            starts++;
+        }
+    }
+
+    public class ParentPanel : RootPanelBase
+    {
+        [SerializeField, Widget("child")] protected StartCountPanel child = new StartCountPanel();
+
+        public StartCountPanel Child { get { return child; } }
+    }
+
+    public class DerivedPanel : ParentPanel
+    {
+    }
+
     /// <summary>Job 24: the library-like utilities anyone can call.</summary>
     public class UtilityTests : IDisposable
     {
@@ -72,13 +94,21 @@ namespace Braralio.Tests
         [Fact]
         public void UIXmlObjectLoadFillsFieldsFromTheXmlTextAsset()
         {
-            WriteResource("Ui/Pets/tom.xml",
+            WriteResource("Ui/Pets/tom.xml", "<?xml version=\"1.0\"?>" +
                 "<pet val=\"" + PetType + "\"><title val=\"Tom\"/><speed val=\"1.5\"/><shy val=\"true\"/>" +
                 "<spot val=\"3, 4\"/><mood val=\"Playful\"/><levels><i val=\"1\"/><i val=\"2\"/></levels>" +
                 "<note><text val=\"hello\"/></note><friend val=\"" + PetType + "\"><title val=\"Kit\"/></friend>" +
                 "<count val=\"many\"/></pet>");
 
-            var pet = UIXmlObject.Load<PetXml>("Ui/Pets/tom");
+            // A system whose numbers take a decimal comma still reads the file's dot.
+            var comma = (System.Globalization.CultureInfo)System.Globalization.CultureInfo.InvariantCulture.Clone();
+            comma.NumberFormat.NumberDecimalSeparator = ",";
+            comma.NumberFormat.NumberGroupSeparator = ".";
+            var culture = System.Globalization.CultureInfo.CurrentCulture;
+            System.Globalization.CultureInfo.CurrentCulture = comma;
+            PetXml pet;
+            try { pet = UIXmlObject.Load<PetXml>("Ui/Pets/tom"); }
+            finally { System.Globalization.CultureInfo.CurrentCulture = culture; }
 
             Assert.Equal("Tom", pet.title);
             Assert.Equal(1.5f, pet.speed);
@@ -97,7 +127,7 @@ namespace Braralio.Tests
         public void UIXmlObjectLoadAllKeepsOnlyObjectsOfTheAskedType()
         {
             WriteResource("Ui/All/a.xml", "<pet val=\"" + PetType + "\"><title val=\"A\"/></pet>");
-            WriteResource("Ui/All/sub/b.xml", "<pet val=\"" + PetType + "\"><title val=\"B\"/></pet>");
+            WriteResource("Ui/All/sub/b.xml", "<!-- B --><pet val=\"" + PetType + "\"><title val=\"B\"/></pet>");
             WriteResource("Ui/All/c.xml", "<pet val=\"Braralio.Tests.OtherXml, Tests\"/>");
             WriteResource("Ui/All/d.xml", "<pet val=\"No.Such.Type, Tests\"/>");
             WriteResource("Ui/All/e.xml", "<pet/>");
@@ -234,6 +264,19 @@ namespace Braralio.Tests
             var names = TypeUtility.GetSortedField(typeof(RoomConfirmSystemMsg)).Select(f => f.Name).ToList();
             Assert.True(names.IndexOf("m_gameObject") < names.IndexOf("confirmBtn"));
             Assert.True(names.IndexOf("confirmBtn") < names.IndexOf("msgText"));
+        }
+
+        [Fact]
+        public void PanelBaseBindsAndStartsAnInheritedChildPanelOnce()
+        {
+            var root = new GameObject("panel_root");
+            new GameObject("child").transform.SetParent(root.transform);
+            var panel = new DerivedPanel();
+            panel.ResetAll("panel_root");
+            panel.InitAll();
+
+            Assert.Same(root.transform.Find("child").gameObject, panel.Child.gameObject);
+            Assert.Equal(1, panel.Child.starts);
         }
 
         [Fact]

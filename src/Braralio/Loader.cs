@@ -263,7 +263,7 @@ namespace Braralio
                     storeVersion = storeVersion.Trim(' ');
                     string localVersion = Application.version;
 
-                    if (string.Compare(storeVersion, localVersion) == 1)
+                    if (System.Version.TryParse(storeVersion, out var store) && System.Version.TryParse(localVersion, out var local) && store > local)
                     {
                         Application.OpenURL(url);
                     }

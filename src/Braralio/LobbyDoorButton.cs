@@ -48,6 +48,7 @@ namespace Braralio
                 this.liveImage.gameObject.SetActive(catInfo.isActive);
                 this.liveImage.sprite = face;
                 this.hideImage.sprite = hide;
+                this.hideImage.gameObject.SetActive(true);
                 this.hideGo.SetActive(!catInfo.isActive);
                 this.emptyGo.SetActive(!catInfo.isActive);
                 this.closedGo.SetActive(false);
