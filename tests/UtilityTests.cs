@@ -43,7 +43,6 @@ namespace Braralio.Tests
     {
     }
 
-    /// <summary>A panel whose child panel field is inherited, as a game panel might declare one.</summary>
     public class StartCountPanel : PanelBase
     {
         public int starts;
@@ -54,6 +53,7 @@ namespace Braralio.Tests
         }
     }
 
+    /// <summary>A panel whose child panel field a derived panel inherits, as a game panel might declare one.</summary>
     public class ParentPanel : RootPanelBase
     {
         [SerializeField, Widget("child")] protected StartCountPanel child = new StartCountPanel();
